@@ -120,7 +120,7 @@ namespace BelteRen
 
             if (udpConnect != null)
             {
-                if (udpConnect.Send(bStartScan, 8) == 8)
+                if (udpConnect.Send(bStartScan, bStartScan.Length) == bStartScan.Length)
                 {
                     bSuccessful = true;
                 }
@@ -172,7 +172,7 @@ namespace BelteRen
         }
         public int RunStatus
         {
-            get { runStatus = ExtraInfo[86]; return runStatus; }
+            get { runStatus = ExtraInfo[extraInfoRunStatusIndex]; return runStatus; }
         }
         public byte[] RadarExtraInfo
         {
@@ -215,14 +215,14 @@ namespace BelteRen
                     {
                         continue;                       //继续等包
                     }
-                    pkgLength = (dataReceived[4] << 8) + dataReceived[5];
-                    checkSum = dataReceived[6];
-                    cmdType = dataReceived[7];
-                    totalNum = (dataReceived[8] << 8) + dataReceived[9];
+                    pkgLength = (dataReceived[lenthIndex] << 8) + dataReceived[lenthIndex + 1];
+                    checkSum = dataReceived[checkSumIndex];
+                    cmdType = dataReceived[cmdTypeIndex];
+                    totalNum = (dataReceived[totalNumIndex] << 8) + dataReceived[totalNumIndex + 1];
                     subPkgCount = dataReceived[subPkgCountIndex];
                     subPkgNum = dataReceived[subPkgNumIndex];
                     dataType = dataReceived[dataTypeIndex];
-                    dataLen = (dataReceived[dataLenIndex] << 8) + dataReceived[14];
+                    dataLen = (dataReceived[dataLenIndex] << 8) + dataReceived[dataLenIndex + 1];
 
                     checkSum = 0;
 
@@ -230,11 +230,11 @@ namespace BelteRen
                     //查找或校验包头
                     for (int i = 0; i < pkgLength - 1; i++)
                     {
-                        checkSum ^= dataReceived[7 + i];
+                        checkSum ^= dataReceived[cmdTypeIndex + i];
                     }
 
                     //校验错误
-                    if (checkSum != dataReceived[6])
+                    if (checkSum != dataReceived[checkSumIndex])
                     {
                         continue;                       //继续等包
                     }
@@ -346,14 +346,14 @@ namespace BelteRen
                     {
                         continue;                       //继续等包
                     }
-                    pkgLength = (dataReceived[4] << 8) + dataReceived[5];
-                    checkSum = dataReceived[6];
-                    cmdType = dataReceived[7];
-                    totalNum = (dataReceived[8] << 8) + dataReceived[9];
+                    pkgLength = (dataReceived[lenthIndex] << 8) + dataReceived[lenthIndex + 1];
+                    checkSum = dataReceived[checkSumIndex];
+                    cmdType = dataReceived[cmdTypeIndex];
+                    totalNum = (dataReceived[totalNumIndex] << 8) + dataReceived[totalNumIndex + 1];
                     subPkgCount = dataReceived[subPkgCountIndex];
                     subPkgNum = dataReceived[subPkgNumIndex];
                     dataType = dataReceived[dataTypeIndex];
-                    dataLen = (dataReceived[dataLenIndex] << 8) + dataReceived[14];
+                    dataLen = (dataReceived[dataLenIndex] << 8) + dataReceived[dataLenIndex + 1];
 
                     checkSum = 0;
 
@@ -361,11 +361,11 @@ namespace BelteRen
                     //查找或校验包头
                     for (int i = 0; i < pkgLength - 1; i++)
                     {
-                        checkSum ^= dataReceived[7 + i];
+                        checkSum ^= dataReceived[cmdTypeIndex + i];
                     }
 
                     //校验错误
-                    if (checkSum != dataReceived[6])
+                    if (checkSum != dataReceived[checkSumIndex])
                     {
                         continue;                       //继续等包
                     }
@@ -500,8 +500,8 @@ namespace BelteRen
         {
             get
             {
-                angResolution = (ExtraInfo[extraInfoAngResolutionIndex] << 24) + (ExtraInfo[73] << 16) + (ExtraInfo[74] << 8) + ExtraInfo[75];
-                angleResolutionUnit = (ExtraInfo[87] << 24) + (ExtraInfo[88] << 16) + (ExtraInfo[89] << 8) + ExtraInfo[90];
+                angResolution = (ExtraInfo[extraInfoAngResolutionIndex] << 24) + (ExtraInfo[extraInfoAngResolutionIndex + 1] << 16) + (ExtraInfo[extraInfoAngResolutionIndex + 2] << 8) + ExtraInfo[extraInfoAngResolutionIndex + 3];
+                angleResolutionUnit = (ExtraInfo[extraInfoAngleResolutionUnitIndex] << 24) + (ExtraInfo[extraInfoAngleResolutionUnitIndex + 1] << 16) + (ExtraInfo[extraInfoAngleResolutionUnitIndex + 2] << 8) + ExtraInfo[extraInfoAngleResolutionUnitIndex + 3];
                 angResolution = angResolution / angleResolutionUnit;
                 return angResolution;
             }
@@ -568,7 +568,7 @@ namespace BelteRen
         {
             get
             {
-                angleResolutionUnit = (ExtraInfo[extraInfoAngleResolutionUnitIndex] << 24) + (ExtraInfo[88] << 16) + (ExtraInfo[89] << 8) + ExtraInfo[90];
+                angleResolutionUnit = (ExtraInfo[extraInfoAngleResolutionUnitIndex] << 24) + (ExtraInfo[extraInfoAngleResolutionUnitIndex + 1] << 16) + (ExtraInfo[extraInfoAngleResolutionUnitIndex + 2] << 8) + ExtraInfo[extraInfoAngleResolutionUnitIndex + 3];
                 return angleResolutionUnit;
             }
         }
@@ -577,7 +577,7 @@ namespace BelteRen
         {
             get
             {
-                scanTime = (ExtraInfo[extraInfoScanTimeIndex] << 24) + (ExtraInfo[92] << 16) + (ExtraInfo[93] << 8) + ExtraInfo[94];
+                scanTime = (ExtraInfo[extraInfoScanTimeIndex] << 24) + (ExtraInfo[extraInfoScanTimeIndex + 1] << 16) + (ExtraInfo[extraInfoScanTimeIndex + 2] << 8) + ExtraInfo[extraInfoScanTimeIndex + 3];
                 return scanTime;
             }
         }
@@ -586,7 +586,7 @@ namespace BelteRen
         {
             get
             {
-                sampleTime = (ExtraInfo[extraInfoSampleTimeIndex] << 24) + (ExtraInfo[98] << 16) + (ExtraInfo[99] << 8) + ExtraInfo[100];
+                sampleTime = (ExtraInfo[extraInfoSampleTimeIndex] << 24) + (ExtraInfo[extraInfoSampleTimeIndex + 1] << 16) + (ExtraInfo[extraInfoSampleTimeIndex + 2] << 8) + ExtraInfo[extraInfoSampleTimeIndex + 3];
                 return sampleTime;
             }
         }
