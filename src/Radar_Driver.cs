@@ -102,13 +102,11 @@ namespace BelteRen
                 ipRemoteEndPoint = new IPEndPoint(ipAddress, iPortNum);
                 udpConnect = new UdpClient();
                 udpConnect.Connect(ipRemoteEndPoint);
-                Socket socket = udpConnect.Client;
-
-                socket.ReceiveTimeout = 3000;
+                udpConnect.Client.ReceiveTimeout = 3000;
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return false;
             }
@@ -196,7 +194,6 @@ namespace BelteRen
                 bool findStartOfNew = false;
                 int pkgLength = 0;
                 byte checkSum = 0;
-                byte cmdType = 0;
                 int totalNum = 0;
                 byte subPkgCount = 0;
                 byte subPkgNum = 0;
@@ -216,8 +213,6 @@ namespace BelteRen
                         continue;                       //继续等包
                     }
                     pkgLength = (dataReceived[lenthIndex] << 8) + dataReceived[lenthIndex + 1];
-                    checkSum = dataReceived[checkSumIndex];
-                    cmdType = dataReceived[cmdTypeIndex];
                     totalNum = (dataReceived[totalNumIndex] << 8) + dataReceived[totalNumIndex + 1];
                     subPkgCount = dataReceived[subPkgCountIndex];
                     subPkgNum = dataReceived[subPkgNumIndex];
@@ -317,7 +312,7 @@ namespace BelteRen
 
                 return distances;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 bSuccessful = false;
                 return null;
@@ -332,7 +327,6 @@ namespace BelteRen
                 bool findStartOfNew = false;
                 int pkgLength = 0;
                 ushort checkSum = 0;
-                byte cmdType = 0;
                 int totalNum = 0;
                 byte subPkgCount = 0;
                 byte subPkgNum = 0;
@@ -347,8 +341,6 @@ namespace BelteRen
                         continue;                       //继续等包
                     }
                     pkgLength = (dataReceived[lenthIndex] << 8) + dataReceived[lenthIndex + 1];
-                    checkSum = dataReceived[checkSumIndex];
-                    cmdType = dataReceived[cmdTypeIndex];
                     totalNum = (dataReceived[totalNumIndex] << 8) + dataReceived[totalNumIndex + 1];
                     subPkgCount = dataReceived[subPkgCountIndex];
                     subPkgNum = dataReceived[subPkgNumIndex];
@@ -459,7 +451,7 @@ namespace BelteRen
 
                 return true;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 intensitys = null;
                 distances = null;
@@ -477,7 +469,7 @@ namespace BelteRen
                     if (ExtraInfo[i] == 0) break;
                     modelNumber += ((char)ExtraInfo[i]).ToString();
                 }
-                return modelNumber; ;
+                return modelNumber;
             }
         }
 
