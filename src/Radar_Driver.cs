@@ -35,21 +35,21 @@ namespace BelteRen
         const int dataIndex = 15;
 
         private int curTotalNum;
-        const int extraInfoDirty = 0;
-        const int extraInfoTypeIndex = 0 + extraInfoDirty;
-        const int extraInfoSerialNumberIndex = 40 + extraInfoDirty;
-        const int extraInfoAngResolutionIndex = 72 + extraInfoDirty;
-        const int extraInfoPointCountIndex = 76 + extraInfoDirty;
-        const int extraInfoSoftVersionIndex = 78 + extraInfoDirty;
-        const int extraInfoHardVersionIndex = 82 + extraInfoDirty;
-        const int extraInfoRunStatusIndex = 86 + extraInfoDirty;
-        const int extraInfoAngleResolutionUnitIndex = 87 + extraInfoDirty;
-        const int extraInfoScanTimeIndex = 91 + extraInfoDirty;
-        const int extraInfoSampleTimeIndex = 97 + extraInfoDirty;
-        const int extraInfoHasIntensityIndex = 86 + extraInfoDirty;
-        const int extraInfoSendStatus = 87 + extraInfoDirty;
-        const int extraInfoRecvStatus = 91 + extraInfoDirty;
-        const int extraInfoDistUnitIndex = 107 + extraInfoDirty;
+        const int extraInfoOffset = 0;
+        const int extraInfoTypeIndex = 0 + extraInfoOffset;
+        const int extraInfoSerialNumberIndex = 40 + extraInfoOffset;
+        const int extraInfoAngResolutionIndex = 72 + extraInfoOffset;
+        const int extraInfoPointCountIndex = 76 + extraInfoOffset;
+        const int extraInfoSoftVersionIndex = 78 + extraInfoOffset;
+        const int extraInfoHardVersionIndex = 82 + extraInfoOffset;
+        const int extraInfoRunStatusIndex = 86 + extraInfoOffset;
+        const int extraInfoAngleResolutionUnitIndex = 87 + extraInfoOffset;
+        const int extraInfoScanTimeIndex = 91 + extraInfoOffset;
+        const int extraInfoSampleTimeIndex = 97 + extraInfoOffset;
+        const int extraInfoHasIntensityIndex = 86 + extraInfoOffset;
+        const int extraInfoSendStatus = 87 + extraInfoOffset;
+        const int extraInfoRecvStatus = 91 + extraInfoOffset;
+        const int extraInfoDistUnitIndex = 107 + extraInfoOffset;
 
         byte[] bStartScan = new byte[] { 0xFE, 0x5A, 0xA5, 0x55, 0x00, 0x02, 0x01, 0x01 };
 
